@@ -1,4 +1,3 @@
-using MergeTiles;
 using ProtoModels;
 using System;
 using System.Collections.Generic;

@@ -401,17 +401,17 @@ public class LeagueLayer : LayerBase {
 			
 			if (col == 0) 
 			{
-				var wins = futura14.addTextInstance("Wins", 0, 0);
+				var winsHeader = futura14.addTextInstance("Wins", 0, 0);
 				
-				wins.pixelsFromTopLeft((int)(ypos - wins.height / UI.scaleFactor), (int)(xpos + spaceXPadding + flagNameXPadding + pointsXPadding + nameColWidth));
+				winsHeader.pixelsFromTopLeft((int)(ypos - winsHeader.height / UI.scaleFactor), (int)(xpos + spaceXPadding + flagNameXPadding + pointsXPadding + nameColWidth));
 				
-				addChild(wins);
+				addChild(winsHeader);
 				
-				var points = futura14.addTextInstance("Points", 0, 0);
+				var pointsHeader = futura14.addTextInstance("Points", 0, 0);
 				
-				points.pixelsFromTopLeft((int)(ypos - points.height / UI.scaleFactor), (int)(xpos + spaceXPadding + flagNameXPadding + nameColWidth + pointsXPadding + pointsColWidth));
+				pointsHeader.pixelsFromTopLeft((int)(ypos - pointsHeader.height / UI.scaleFactor), (int)(xpos + spaceXPadding + flagNameXPadding + nameColWidth + pointsXPadding + pointsColWidth));
 				
-				addChild(points);				
+				addChild(pointsHeader);				
 			}
 			
 			var member = sortedMemberList[i];

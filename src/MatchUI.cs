@@ -89,8 +89,8 @@ public class MatchUI : MonoBehaviour
 		UIButton continueButton = UIZoomButton.create(sprites2Toolkit, "play-button.png", "play-button.png", 0, 0);
 		continueButton.positionCenter();
 		continueButton.onTouchUpInside += delegate (UIButton a) { hidePauseMenu(); };
-		// Only standard and pass-to-play matches get a restart button.
-		if (MatchController.InitParameters.gameMode == MatchController.GameMode.GameModeStandart || MatchController.InitParameters.gameMode == MatchController.GameMode.GameModePassToPlay)
+		// Only arcade and pass-to-play matches get a restart button.
+		if (MatchController.InitParameters.gameMode == MatchController.GameMode.GameModeArcade || MatchController.InitParameters.gameMode == MatchController.GameMode.GameModePassToPlay)
 		{
 			UIButton restartButton = UIZoomButton.create(sprites2Toolkit, "restart-button.png", "restart-button.png", 0, 0);
 			// Places restart beside the centred continue button, half of both widths plus padding
@@ -102,9 +102,9 @@ public class MatchUI : MonoBehaviour
 		UIButton menuButton = UIZoomButton.create(sprites2Toolkit, "menu-button.png", "menu-button.png", 0, 0);
 		menuButton.pixelsFromCenter(0, (int)(continueButton.width/UI.scaleFactor*0.5 + padding), UIyAnchor.Center, UIxAnchor.Left);
 		menuButton.onTouchUpInside += delegate (UIButton a) {
-			// Standard and pass-to-play matches leave at once; the other modes ask first, because
+			// Arcade and pass-to-play matches leave at once; the other modes ask first, because
 			// leaving counts as a loss.
-			if (MatchController.InitParameters.gameMode == MatchController.GameMode.GameModeStandart || MatchController.InitParameters.gameMode == MatchController.GameMode.GameModePassToPlay)
+			if (MatchController.InitParameters.gameMode == MatchController.GameMode.GameModeArcade || MatchController.InitParameters.gameMode == MatchController.GameMode.GameModePassToPlay)
 							Application.LoadLevel("MenuScene");
 			else
 			{
