@@ -127,11 +127,17 @@ public static class Program
 			if (sprite != null) {
 				Console.WriteLine((sprite is UIButton ? "button " : "sprite ") + sprite.name + " " + Round(r.x) + " " + Round(r.y) + " " + Round(r.width) + " " + Round(r.height));
 			} else {
-				Console.WriteLine("text \"" + ((UITextInstance)e).text + "\" " + Round(r.x) + " " + Round(r.y));
+				string text = ((UITextInstance)e).text;
+				if (text.Length > 0) Console.WriteLine("text \"" + text + "\" " + Round(r.x) + " " + Round(r.y));
 			}
 		}
 		PinPositioning pins = Engine.FindAll<PinPositioning>().FirstOrDefault();
-		if (pins == null) return;
+		if (pins != null) PrintLane(pins);
+		Console.WriteLine();
+	}
+
+	static void PrintLane(PinPositioning pins)
+	{
 		foreach (PlayerBase ball in Engine.FindAll<PlayerBase>()) {
 			Vector3 s = Camera.main.WorldToScreenPoint(ball.transform.position);
 			float top = Screen.height - s.y;

@@ -138,6 +138,7 @@ public class LeagueLayer : LayerBase {
 				MatchController.InitParameters = matchParams;
 				
 				league.AdvanceToNextRound();
+				Analytics.instance.LeagueGameStart(league);
 				Application.LoadLevel("GameScene");
 			} else {						
 				dialogLayer.ShowOkWithText("Next Match will be active in " + formatTimeSpanHuman(league.TimeTillNextMatchActive()) + "! (Arcade mode is always active)");				

@@ -130,6 +130,7 @@ public class MatchController : MonoBehaviour
         Debug.Log("Before hide banner");
         Ads.instance.hideBanner(false);
         Debug.Log("After hide banner");
+        Analytics.instance.ReportMatchStart(InitParameters.difficulty.ToString());
 
         foreach (Player player in players) {
 		    player.scoreTableLayer = new ScoreTableLayer();

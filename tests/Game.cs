@@ -5,60 +5,83 @@ using System.IO;
 using System.Linq;
 
 /// <summary>
-/// Runs the built game as a child process with its own save folder, feeds it host commands and
-/// keeps what it prints.
+/// The built game as a child process with a save folder of its own. Commands are typed one group
+/// at a time; each group ends with `screen`, whose lines come back, and everything printed is kept
+/// in the log. Start it again on the same folder to test what was saved.
 /// </summary>
-public sealed class Game
+public sealed class Game : IDisposable
 {
 	public readonly string dataPath;
+	public readonly List<string> log = new List<string>();
+	Process process;
 
-	public Game()
+	public Game(string dataPath = null)
 	{
-		dataPath = Path.Combine(Path.GetTempPath(), "bowling-test-" + Guid.NewGuid().ToString("N"));
-		Directory.CreateDirectory(dataPath);
-	}
-
-	/// <summary>Starts the program, types the commands, and returns standard output once it ends.</summary>
-	public string Run(params string[] commands)
-	{
+		this.dataPath = dataPath ?? Path.Combine(Path.GetTempPath(), "bowling-test-" + Guid.NewGuid().ToString("N"));
+		Directory.CreateDirectory(this.dataPath);
 		var start = new ProcessStartInfo("dotnet", "\"" + Path.Combine(AppContext.BaseDirectory, "Bowling.dll") + "\"") {
 			RedirectStandardInput = true,
 			RedirectStandardOutput = true,
 			RedirectStandardError = true,
 			UseShellExecute = false,
 		};
-		start.Environment["PERSISTENT_DATA_PATH"] = dataPath;
-		using (Process process = Process.Start(start)) {
-			process.ErrorDataReceived += (s, e) => { };
-			process.BeginErrorReadLine();
-			process.StandardInput.Write(string.Join("\n", commands) + "\n");
-			process.StandardInput.Close();
-			string output = process.StandardOutput.ReadToEnd();
-			process.WaitForExit();
-			return output;
-		}
+		start.Environment["PERSISTENT_DATA_PATH"] = this.dataPath;
+		process = Process.Start(start);
+		process.ErrorDataReceived += (s, e) => { };
+		process.BeginErrorReadLine();
 	}
 
-	/// <summary>The screens printed by `screen`, each its lines from "scene NAME" on.</summary>
-	public static List<List<string>> Screens(string output)
+	/// <summary>Runs the commands, then `screen`, and returns the screen's lines from "scene NAME" on.</summary>
+	public List<string> Do(params string[] commands)
 	{
-		var screens = new List<List<string>>();
-		string[] kinds = { "scene ", "sprite ", "button ", "text ", "ball ", "pins standing" };
-		foreach (string line in output.Split('\n').Select(l => l.TrimEnd('\r'))) {
-			if (line.StartsWith("scene ")) screens.Add(new List<string>());
-			if (screens.Count > 0 && kinds.Any(line.StartsWith)) screens[screens.Count - 1].Add(line);
+		foreach (string c in commands) process.StandardInput.WriteLine(c);
+		process.StandardInput.WriteLine("screen");
+		process.StandardInput.Flush();
+		var screen = new List<string>();
+		string line;
+		while ((line = process.StandardOutput.ReadLine()) != null) {
+			log.Add(line);
+			if (line.StartsWith("scene ")) screen.Clear();
+			if (line.Length == 0 && screen.Count > 0) return screen;
+			if (line.StartsWith("scene ") || screen.Count > 0) screen.Add(line);
 		}
-		return screens;
+		throw new InvalidOperationException("the game ended:\n" + string.Join("\n", log));
 	}
 
-	public static List<string> LastScreen(string output)
+	/// <summary>Repeats the commands until the screen shows the text or name.</summary>
+	public List<string> Until(string shown, int times, params string[] commands)
 	{
-		return Screens(output).Last();
+		for (int i = 0; i < times; i++) {
+			List<string> screen = Do(commands);
+			if (Shows(screen, shown)) return screen;
+		}
+		throw new InvalidOperationException("never showed " + shown + ":\n" + string.Join("\n", log.Skip(log.Count - 60)));
+	}
+
+	/// <summary>Types quit and waits for the end.</summary>
+	public void Quit()
+	{
+		process.StandardInput.WriteLine("quit");
+		process.StandardInput.Close();
+		string line;
+		while ((line = process.StandardOutput.ReadLine()) != null) log.Add(line);
+		process.WaitForExit();
+	}
+
+	public void Dispose()
+	{
+		if (!process.HasExited) process.Kill();
+		process.Dispose();
 	}
 
 	/// <summary>Whether the screen shows an element drawn from the name, or the text.</summary>
 	public static bool Shows(List<string> screen, string nameOrText)
 	{
 		return screen.Any(l => l.StartsWith("sprite " + nameOrText + " ") || l.StartsWith("button " + nameOrText + " ") || l.StartsWith("text \"" + nameOrText + "\""));
+	}
+
+	public static string Line(List<string> screen, string start)
+	{
+		return screen.FirstOrDefault(l => l.StartsWith(start));
 	}
 }

@@ -18,9 +18,18 @@ namespace UnityEngine
 	{
 		public float mass = 1f;
 		public bool useGravity = true;
-		public bool isKinematic;
 		public Vector3 velocity;
 		public Vector3 angularVelocity;
+		bool kinematic;
+
+		/// <summary>A kinematic body is moved only by its transform; making it so stops its motion.</summary>
+		public bool isKinematic {
+			get { return kinematic; }
+			set {
+				kinematic = value;
+				if (value) velocity = angularVelocity = Vector3.zero;
+			}
+		}
 
 		public void AddForceAtPosition(Vector3 force, Vector3 position, ForceMode mode)
 		{
