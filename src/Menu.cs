@@ -301,6 +301,7 @@ public class Menu : MonoBehaviour {
 
 		mainMenuLayer.onTournament += delegate() 
 		{
+			showTutorial(false);
 			SetActiveLayer(tournamentSelectLayer, false);
 		};
 
