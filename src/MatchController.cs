@@ -469,7 +469,7 @@ public class MatchController : MonoBehaviour
             coinsDelta = 1;
         } else if (InitParameters.gameMode == GameMode.GameModePassToPlay) {
             Analytics.instance.PassAndPlayGameFinish();
-            if (humanScore > computerScore) {
+            if (humanWon) {
                 rewardText = "Player1 wins!";
             } else {
                 rewardText = "Player2 wins!";
