@@ -148,6 +148,8 @@ public class Frame
             // Ten pins on the second ball after a zero first ball counts as a spare, not a strike.
             if (t.throwScore >= 10 && t.throwNum == 1 && firstThrow.throwScore == 0) {//all pins on the second throw
                 t.isSpare = true;
+            } else if (t.throwNum == 2 && !secondThrow.isStrike && !secondThrow.isSpare) {//tenth frame: the third ball at the pins left after a strike
+                t.isSpare = secondThrow.throwScore + t.throwScore >= 10;
             } else if (t.throwScore >= 10) {//this throw is a total strike
                 t.isStrike = true;
             } else if (t.throwNum == 1 && !firstThrow.isStrike) {//spare
