@@ -196,9 +196,9 @@ public class MatchController : MonoBehaviour
 		Frame f = player.score.lastFrame;
         if (f != null) {
 		    int frameIndex = f.frameNum;
-		    // If the last frame already has a throw and is not the final frame, the next frame is
-		    // highlighted. The final frame stays highlighted until the game ends.
-		    if (!f.isLastFrame && f.throwsCount >= 1) {
+		    // If the last frame is over and is not the final frame, the next frame is highlighted.
+		    // The final frame stays highlighted until the game ends.
+		    if (!f.isLastFrame && f.isFrameOver) {
 			    frameIndex = f.frameNum+1;
 		    }
 		    player.scoreTableLayer.SetActiveFrame(frameIndex);
