@@ -196,9 +196,9 @@ public class MatchController : MonoBehaviour
 		Frame f = player.score.lastFrame;
         if (f != null) {
 		    int frameIndex = f.frameNum;
-		    // If the last frame already has a throw and is not the final frame, the next frame is
-		    // highlighted. The final frame stays highlighted until the game ends.
-		    if (!f.isLastFrame && f.throwsCount >= 1) {
+		    // If the last frame is over and is not the final frame, the next frame is highlighted.
+		    // The final frame stays highlighted until the game ends.
+		    if (!f.isLastFrame && f.isFrameOver) {
 			    frameIndex = f.frameNum+1;
 		    }
 		    player.scoreTableLayer.SetActiveFrame(frameIndex);
@@ -469,7 +469,7 @@ public class MatchController : MonoBehaviour
             coinsDelta = 1;
         } else if (InitParameters.gameMode == GameMode.GameModePassToPlay) {
             Analytics.instance.PassAndPlayGameFinish();
-            if (humanScore > computerScore) {
+            if (humanWon) {
                 rewardText = "Player1 wins!";
             } else {
                 rewardText = "Player2 wins!";
