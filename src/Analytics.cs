@@ -29,7 +29,7 @@ public class Analytics : MonoBehaviour {
 		}
 	}
 
-	void Start() {
+	void Awake() {
 		Debug.Log( "Flurry on start" );
 		FlurryAgent.Instance.onStartSession( apiKey );
 		// A resume within 30 seconds of a pause continues the same Flurry session.
