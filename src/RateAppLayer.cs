@@ -18,6 +18,7 @@ public class RateAppLayer : DialogLayer
 	public void Init(UIToolkit fonts, UIToolkit sprites)
 	{
 		Init(fonts, sprites, null, Style.YesNo);
+		SetText(RandomRateText());
 		base.onDialogDone += OnAnswer;
 	}
 
