@@ -58,6 +58,22 @@ public sealed class Game : IDisposable
 		throw new InvalidOperationException("never showed " + shown + ":\n" + string.Join("\n", log.Skip(log.Count - 60)));
 	}
 
+	public const string Strike = "drag 478 390 478 200", Gutter = "drag 480 390 560 300";
+
+	/// <summary>
+	/// Throws with the drag, tapping the round screens away, until the match's end screen ("Touch To
+	/// Continue"), and returns it. The screen is read after every command, as the press of a later
+	/// command would take the place of the tap that the end screen waits for.
+	/// </summary>
+	public List<string> PlayMatch(string drag)
+	{
+		for (int i = 0; i < 300; i++) {
+			List<string> screen = Do(new[] { "tap 480 100", drag, "wait 10" }[i % 3]);
+			if (Shows(screen, "Touch To Continue")) return screen;
+		}
+		throw new InvalidOperationException("the match never ended");
+	}
+
 	/// <summary>Types quit and waits for the end.</summary>
 	public void Quit()
 	{

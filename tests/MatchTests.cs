@@ -8,7 +8,7 @@ using Xunit;
 
 public class MatchTests
 {
-	const string Strike = "drag 478 390 478 200", Nine = "drag 480 390 480 200";
+	const string Strike = Game.Strike, Nine = "drag 480 390 480 200";
 
 	static List<string> Arcade(Game g)
 	{
@@ -59,7 +59,7 @@ public class MatchTests
 	{
 		using (var g = new Game()) {
 			Arcade(g);
-			var s = g.Until("Touch To Continue", 30, "tap 480 100", Strike, "wait 10");
+			var s = g.PlayMatch(Strike);
 			Assert.True(Game.Shows(s, "You Win"));
 			Assert.Equal("300", Totals(s)[0]);
 			s = g.Do("tap 480 100");
@@ -79,7 +79,7 @@ public class MatchTests
 			Assert.True(Game.Shows(s, "flag-japan.png") && !Game.Shows(s, "flag-usa.png"));
 			Assert.Contains("ball 480 390", s);
 			Assert.Contains("pins standing 10", s);
-			s = g.Until("Touch To Continue", 30, "tap 480 100", Strike, "wait 5");
+			s = g.PlayMatch(Strike);
 			// A tie goes to the first player, on the sheets and in the dialog.
 			Assert.Equal(new[] { "300", "300" }, Totals(s));
 			Assert.True(Game.Shows(s, "Player1 wins!"));

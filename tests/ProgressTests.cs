@@ -8,8 +8,6 @@ using Xunit;
 /// <summary>Save folders prepared as the game writes them, and an arcade match played by drags.</summary>
 static class Saves
 {
-	public const string Strike = "drag 478 390 478 200", Gutter = "drag 480 390 560 300";
-
 	public static string Folder(PlayerModel player, TournamentModel tournament = null)
 	{
 		string dir = Path.Combine(Path.GetTempPath(), "bowling-test-" + Guid.NewGuid().ToString("N"));
@@ -20,14 +18,11 @@ static class Saves
 		return dir;
 	}
 
-	/// <summary>Plays until "Touch To Continue", then taps: the reward dialog or the next scene. The
-	/// screen is read before each drag too, whose press would otherwise take the place of that tap.</summary>
+	/// <summary>Plays until "Touch To Continue", then taps: the reward dialog or the next scene.</summary>
 	public static List<string> Match(Game game, string drag)
 	{
-		for (int i = 0; i < 40; i++)
-			if (Game.Shows(game.Do("tap 480 100"), "Touch To Continue") || Game.Shows(game.Do(drag, "wait 10"), "Touch To Continue"))
-				return game.Do("tap 480 100");
-		throw new InvalidOperationException("the match never ended");
+		game.PlayMatch(drag);
+		return game.Do("tap 480 100");
 	}
 
 	public static List<string> Arcade(Game game, string difficulty, string drag)
@@ -59,7 +54,7 @@ public class ProgressTests
 	public void WonEasyMatchPaysFiftyAndACoinAndMovesTheBar()
 	{
 		using (var game = new Game()) {
-			var dialog = Saves.Arcade(game, "novice", Saves.Strike);
+			var dialog = Saves.Arcade(game, "novice", Game.Strike);
 			Assert.True(Game.Shows(dialog, "You Won!") && Game.Shows(dialog, "Score: +50") && Game.Shows(dialog, "Coins: +1"));
 			Assert.Equal(0, Saves.Fill(dialog));
 			Assert.Equal(40, Saves.Fill(game.Do("wait 2")));
@@ -74,10 +69,10 @@ public class ProgressTests
 	public void OnlyTheFirstLostArcadeGamePays()
 	{
 		using (var game = new Game()) {
-			var dialog = Saves.Arcade(game, "novice", Saves.Gutter);
+			var dialog = Saves.Arcade(game, "novice", Game.Gutter);
 			Assert.True(Game.Shows(dialog, "First Arcade Game Complete!") && Game.Shows(dialog, "Score: +50") && Game.Shows(dialog, "Coins: +1"));
 			Assert.True(Game.Shows(game.Do("wait 5"), "Score: 50"));
-			var after = Saves.Arcade(game, "novice", Saves.Gutter);
+			var after = Saves.Arcade(game, "novice", Game.Gutter);
 			Assert.Equal("scene MenuScene", after[0]);
 			Assert.True(Game.Shows(after, "Score: 50"));
 		}
@@ -87,7 +82,7 @@ public class ProgressTests
 	public void NewRankFillsTheBarLogsItAndAddsAStar()
 	{
 		using (var game = new Game(Saves.Folder(new PlayerModel { score = 230, shownMainMenuTutorial = true }))) {
-			var dialog = Saves.Arcade(game, "intermediate", Saves.Strike);
+			var dialog = Saves.Arcade(game, "intermediate", Game.Strike);
 			Assert.True(Game.Shows(dialog, "Score: +75"));
 			Assert.Equal(182, Saves.Fill(dialog));
 			Assert.Equal(198, Saves.Fill(game.Do("wait 2")));
@@ -104,7 +99,7 @@ public class ProgressTests
 	{
 		string folder;
 		using (var game = new Game()) {
-			Assert.True(Game.Shows(Saves.Arcade(game, "expert", Saves.Strike), "Score: +100"));
+			Assert.True(Game.Shows(Saves.Arcade(game, "expert", Game.Strike), "Score: +100"));
 			game.Do("wait 5");
 			game.Quit();
 			folder = game.dataPath;
@@ -115,7 +110,7 @@ public class ProgressTests
 			Assert.Equal(79, Saves.Fill(menu));
 			Assert.True(Game.Shows(game.Do("tap tournament-button.png"), "1"));
 			game.Do("key escape");
-			var lost = Saves.Arcade(game, "novice", Saves.Gutter);
+			var lost = Saves.Arcade(game, "novice", Game.Gutter);
 			Assert.Equal("scene MenuScene", lost[0]);
 		}
 	}

@@ -29,7 +29,7 @@ public class ServiceTests
 	{
 		using (var game = new Game()) {
 			game.Do("network off", "wait 1", "pause", "resume", "tap multiplayer-button.png", "tap flag-usa.png", "tap flag-japan.png");
-			LeagueTests.Finish(game, LeagueTests.Gutter);
+			game.PlayMatch(Game.Gutter);
 			game.Do("tap 480 100");
 			game.Quit();
 			Assert.Equal(new[] { "onStartSession YOUR_FLURRY_API_KEY", "setContinueSessionMillis 30000", "logEvent Screen.Main", "onEndSession",
@@ -75,7 +75,7 @@ public class ServiceTests
 		using (var game = new Game()) {
 			dir = game.dataPath;
 			game.Do(new[] { "network off", "wait 1" }.Concat(Arcade).ToArray());
-			LeagueTests.Finish(game, LeagueTests.Gutter);
+			game.PlayMatch(Game.Gutter);
 			var s = game.Do("network on", "tap 480 100", "wait 6");
 			Assert.Equal("scene GameScene", s[0]);
 			Assert.True(Game.Shows(s, "yes-button.png"));

@@ -33,11 +33,11 @@ public class TournamentTests
 			Assert.Equal("scene TournamentScene", scene[0]);
 			Assert.True(Game.Shows(scene, "Quarter-final"));
 			Assert.True(Game.Shows(game.Do("tap play-button.png"), "amateur-token.png"));
-			Saves.Match(game, Saves.Strike);
+			Saves.Match(game, Game.Strike);
 			scene = game.Do("wait 5");
 			Assert.True(Game.Shows(scene, "Semi-final") && Game.Shows(scene, "amateur-token.png"));
 			game.Do("tap play-button.png");
-			scene = Saves.Match(game, Saves.Gutter);
+			scene = Saves.Match(game, Game.Gutter);
 			Assert.True(Game.Shows(scene, "Bronze medal!"));
 			Assert.StartsWith("menu-background.png,back-arrow.png,amateur-token.png,podium.png,0,0,1,",
 				Names(game.Do("tap menu-button.png", "tap tournament-button.png")));
@@ -53,7 +53,7 @@ public class TournamentTests
 			Assert.StartsWith("Not enough coins!", Names(game.Do("tap pro-token.png")).Split(',')[2]);
 			Assert.Equal(before, Names(game.Do("tap ok-button.png")));
 			game.Do("key escape");
-			Saves.Arcade(game, "novice", Saves.Strike);
+			Saves.Arcade(game, "novice", Game.Strike);
 			Assert.True(Game.Shows(game.Do("wait 5"), "exclamation-badge.png"));
 			before = Names(game.Do("tap tournament-button.png"));
 			Assert.True(Game.Shows(game.Do("tap pro-token.png"), "Buy Pro Cup for 5 coins?"));
