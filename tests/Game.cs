@@ -17,8 +17,7 @@ public sealed class Game : IDisposable
 
 	public Game(string dataPath = null)
 	{
-		this.dataPath = dataPath ?? Path.Combine(Path.GetTempPath(), "bowling-test-" + Guid.NewGuid().ToString("N"));
-		Directory.CreateDirectory(this.dataPath);
+		this.dataPath = dataPath ?? NewFolder();
 		var start = new ProcessStartInfo("dotnet", "\"" + Path.Combine(AppContext.BaseDirectory, "Bowling.dll") + "\"") {
 			RedirectStandardInput = true,
 			RedirectStandardOutput = true,
@@ -29,6 +28,20 @@ public sealed class Game : IDisposable
 		process = Process.Start(start);
 		process.ErrorDataReceived += (s, e) => { };
 		process.BeginErrorReadLine();
+	}
+
+	/// <summary>A new, empty save folder.</summary>
+	public static string NewFolder()
+	{
+		return Directory.CreateTempSubdirectory("bowling-test-").FullName;
+	}
+
+	/// <summary>For tests that run the game's classes in this process: their own new save folder.</summary>
+	public static string UseNewFolder()
+	{
+		string folder = NewFolder();
+		Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", folder);
+		return folder;
 	}
 
 	/// <summary>Runs the commands, then `screen`, and returns the screen's lines from "scene NAME" on.</summary>

@@ -169,8 +169,6 @@ public class PinCountTests
 	[Fact]
 	public void FallenPinsAreCountedOnceUntilThePinsAreReactivated()
 	{
-		string path = Environment.GetEnvironmentVariable("PERSISTENT_DATA_PATH");
-		Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", Path.Combine(Path.GetTempPath(), "bowling-pins-" + Guid.NewGuid().ToString("N")));
 		var pin = new GameObject("Pin");
 		pin.AddComponent<Rigidbody>();
 		var lane = new GameObject("Lane");
@@ -198,7 +196,6 @@ public class PinCountTests
 			Assert.False(pins.isAllPinsDown);
 		} finally {
 			foreach (GameObject o in rack.Concat(new[] { pin, lane, made })) GameObject.Destroy(o);
-			Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", path);
 		}
 	}
 

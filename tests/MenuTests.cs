@@ -125,11 +125,10 @@ public class MenuTests
 public class MenuRuleTests : IDisposable
 {
 	readonly UIToolkit sprites, fonts;
-	readonly string dataPath = Directory.CreateTempSubdirectory().FullName;
+	readonly string dataPath = Game.UseNewFolder();
 
 	public MenuRuleTests()
 	{
-		Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", dataPath);
 		sprites = new GameObject("UIToolkit-Sprites").AddComponent<UIToolkit>();
 		sprites.texturePackerConfigName = "sprites";
 		fonts = new GameObject("UIToolkit-Fonts").AddComponent<UIToolkit>();

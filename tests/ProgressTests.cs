@@ -10,8 +10,7 @@ static class Saves
 {
 	public static string Folder(PlayerModel player, TournamentModel tournament = null)
 	{
-		string dir = Path.Combine(Path.GetTempPath(), "bowling-test-" + Guid.NewGuid().ToString("N"));
-		Directory.CreateDirectory(dir);
+		string dir = Game.NewFolder();
 		using (var f = File.Create(Path.Combine(dir, "player.dat"))) ProtoBuf.Serializer.Serialize(f, player);
 		if (tournament != null)
 			using (var f = File.Create(Path.Combine(dir, "tournament.dat"))) ProtoBuf.Serializer.Serialize(f, tournament);
@@ -122,7 +121,7 @@ public class RankRuleTests
 	[Fact]
 	public void RanksFollowTheThresholds()
 	{
-		Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", Path.Combine(Path.GetTempPath(), "bowling-test-" + Guid.NewGuid().ToString("N")));
+		Game.UseNewFolder();
 		var player = new PlayerSettings();
 		var cases = new (int score, int rank, float progress)[] {
 			(0, 0, 0), (249, 0, 0.996f), (250, 1, 0), (500, 1, 0.5f), (8999, 6, 0.99967f), (9000, 7, 1), (20000, 7, 1) };

@@ -126,8 +126,7 @@ public class ServiceRuleTests
 
 	static void Fresh()
 	{
-		string dir = Path.Combine(Path.GetTempPath(), "service-" + Guid.NewGuid().ToString("N"));
-		Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", dir);
+		Game.UseNewFolder();
 	}
 
 	static void Frames(int n)

@@ -84,7 +84,7 @@ public class TournamentRuleTests
 	[Fact]
 	public void EachRoundsLossGivesItsMedalAndTheThirdWinGold()
 	{
-		Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", Path.Combine(Path.GetTempPath(), "bowling-test-" + Guid.NewGuid().ToString("N")));
+		Game.UseNewFolder();
 		var tournament = new TournamentController();
 		var medals = new[] { TournamentController.Medal.None, TournamentController.Medal.Bronze, TournamentController.Medal.Silver, TournamentController.Medal.Gold };
 		for (int wins = 0; wins <= 3; wins++) {
@@ -101,7 +101,7 @@ public class TournamentRuleTests
 	[Fact]
 	public void TooFewCoinsBuyNothing()
 	{
-		Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", Path.Combine(Path.GetTempPath(), "bowling-test-" + Guid.NewGuid().ToString("N")));
+		Game.UseNewFolder();
 		PlayerModel model = PlayerSettings.instance.Model;
 		var (coins, owned) = (model.coins, model.ownedTournaments);
 		try {
