@@ -49,14 +49,14 @@ public static class Program
 		case "drag":
 			if (w.Length != 5) return false;
 			float[] p = w.Skip(1).Select(float.Parse).ToArray();
-			Frame(p[0], p[1], true, false, true, false);
-			for (int i = 1; i <= 10; i++) Frame(p[0] + (p[2] - p[0]) * i / 10, p[1] + (p[3] - p[1]) * i / 10, false, false, true, false);
-			Frame(p[2], p[3], false, true, false, false);
+			Frame(p[0], p[1], true, false, false);
+			for (int i = 1; i <= 10; i++) Frame(p[0] + (p[2] - p[0]) * i / 10, p[1] + (p[3] - p[1]) * i / 10, false, false, false);
+			Frame(p[2], p[3], false, true, false);
 			Idle(1);
 			return true;
 		case "key":
 			if (w.Length != 2 || w[1] != "escape") return false;
-			Frame(mouse.x, Screen.height - mouse.y, false, false, false, true);
+			Frame(mouse.x, Screen.height - mouse.y, false, false, true);
 			Idle(1);
 			return true;
 		case "wait":
@@ -90,24 +90,24 @@ public static class Program
 
 	static void Tap(float x, float y)
 	{
-		Frame(x, y, true, false, true, false);
-		Frame(x, y, false, true, false, false);
+		Frame(x, y, true, false, false);
+		Frame(x, y, false, true, false);
 		Idle(1);
 	}
 
 	static void Idle(float seconds)
 	{
 		for (int i = 0; i < Math.Round(seconds * FramesPerSecond) && !Engine.quitRequested; i++) {
-			Frame(mouse.x, Screen.height - mouse.y, false, false, false, false);
+			Frame(mouse.x, Screen.height - mouse.y, false, false, false);
 		}
 	}
 
 	/// <summary>One frame with the mouse at x, y from the top-left: the engine's part, the UI toolkit's, then a scene load.</summary>
-	static void Frame(float x, float y, bool down, bool up, bool held, bool escape)
+	static void Frame(float x, float y, bool down, bool up, bool escape)
 	{
 		if (Engine.quitRequested) return;
 		mouse = new Vector3(x, Screen.height - y, 0);
-		Input.SetFrame(mouse, down, up, held, escape);
+		Input.SetFrame(mouse, down, up, escape);
 		Engine.Frame();
 		UIToolkit.Step();
 		Engine.EndFrame();

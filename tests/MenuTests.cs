@@ -139,7 +139,7 @@ public class MenuRuleTests : IDisposable
 	{
 		UnityEngine.Object.Destroy(sprites.gameObject);
 		UnityEngine.Object.Destroy(fonts.gameObject);
-		Input.SetFrame(Vector3.zero, false, false, false, false);
+		Input.SetFrame(Vector3.zero, false, false, false);
 		Directory.Delete(dataPath, true);
 	}
 
@@ -147,9 +147,9 @@ public class MenuRuleTests : IDisposable
 	{
 		Rect r = at.screenRect;
 		var p = new Vector3(r.x + r.width / 2, Screen.height - r.y - r.height / 2, 0);
-		Input.SetFrame(p, true, false, true, false);
+		Input.SetFrame(p, true, false, false);
 		UIToolkit.Step();
-		Input.SetFrame(p, false, true, false, false);
+		Input.SetFrame(p, false, true, false);
 		UIToolkit.Step();
 	}
 

@@ -6,14 +6,11 @@ public delegate void UIButtonTouchUpInside(UIButton sender);
 
 public class UIButton : UISprite
 {
-	public readonly string highlightedName;
-
 	public event UIButtonTouchUpInside onTouchUpInside;
 
 	public UIButton(UIToolkit manager, string file, string highlightedFile, float x, float y, int depth)
 		: base(manager, file, x, y, depth)
 	{
-		highlightedName = highlightedFile;
 	}
 
 	public static UIButton create(UIToolkit manager, string file, string highlightedFile, float x, float y)

@@ -2,13 +2,12 @@
 public class UIProgressBar : UISprite
 {
 	public bool resizeTextureOnChange;
-	public readonly bool rightToLeft;
 	float amount = 1;
 
+	/// <summary>The bar fills from the left; a right-to-left bar is not drawn differently.</summary>
 	public UIProgressBar(UIToolkit manager, string file, float x, float y, bool rightToLeft, int depth)
 		: base(manager, file, x, y, depth)
 	{
-		this.rightToLeft = rightToLeft;
 	}
 
 	public static UIProgressBar create(UIToolkit manager, string file, float x, float y, bool rightToLeft, int depth)

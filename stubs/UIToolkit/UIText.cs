@@ -3,9 +3,9 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-public enum UITextAlignMode { Left, Center, Right }
-public enum UITextVerticalAlignMode { Top, Middle, Bottom }
-public enum UITextLineWrapMode { None, AlwaysHyphenate, MinimumLength }
+public enum UITextAlignMode { Left, Center }
+public enum UITextVerticalAlignMode { Top }
+public enum UITextLineWrapMode { None, MinimumLength }
 
 public class UIText
 {

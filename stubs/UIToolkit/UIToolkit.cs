@@ -94,7 +94,7 @@ public class UIToolkit : MonoBehaviour
 		if (Input.GetMouseButtonUp(0)) {
 			UIButton button = pressed;
 			pressed = null;
-			if (button != null && button.visible && !button.manager.destroyed && button.screenRect.Contains(point)) button.TouchUpInside();
+			if (button != null && button.visible && button.manager != null && button.screenRect.Contains(point)) button.TouchUpInside();
 		}
 	}
 }

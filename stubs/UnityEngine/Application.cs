@@ -8,15 +8,12 @@ namespace UnityEngine
 	public enum NetworkReachability
 	{
 		NotReachable,
-		ReachableViaCarrierDataNetwork,
 		ReachableViaLocalAreaNetwork
 	}
 
 	public static class Application
 	{
 		public static NetworkReachability internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
-
-		public static string loadedLevelName { get { return Engine.sceneName; } }
 
 		/// <summary>The PERSISTENT_DATA_PATH environment variable, else save/ in the working folder.</summary>
 		public static string persistentDataPath {
@@ -62,7 +59,6 @@ namespace UnityEngine
 
 	public enum KeyCode
 	{
-		None,
 		Escape = 27
 	}
 
@@ -70,20 +66,18 @@ namespace UnityEngine
 	public static class Input
 	{
 		public static Vector3 mousePosition;
-		static bool down, up, held, escape;
+		static bool down, up, escape;
 
-		public static void SetFrame(Vector3 position, bool buttonDown, bool buttonUp, bool buttonHeld, bool escapeDown)
+		public static void SetFrame(Vector3 position, bool buttonDown, bool buttonUp, bool escapeDown)
 		{
 			mousePosition = position;
 			down = buttonDown;
 			up = buttonUp;
-			held = buttonHeld;
 			escape = escapeDown;
 		}
 
 		public static bool GetMouseButtonDown(int button) { return button == 0 && down; }
 		public static bool GetMouseButtonUp(int button) { return button == 0 && up; }
-		public static bool GetMouseButton(int button) { return button == 0 && held; }
 		public static bool GetKeyDown(KeyCode key) { return key == KeyCode.Escape && escape; }
 	}
 
@@ -91,7 +85,6 @@ namespace UnityEngine
 	public static class Debug
 	{
 		public static void Log(object message) { Console.Error.WriteLine(message); }
-		public static void LogWarning(object message) { Console.Error.WriteLine("warning: " + message); }
 		public static void LogError(object message) { Console.Error.WriteLine("error: " + message); }
 	}
 }

@@ -16,19 +16,14 @@ namespace UnityEngine
 		public bool loop;
 		public float volume = 1f;
 
-		public bool isPlaying { get; private set; }
-		public AudioClip lastOneShot { get; private set; }
-
-		public void Play() { isPlaying = clip != null; }
-		public void Stop() { isPlaying = false; }
-		public void PlayOneShot(AudioClip shot) { lastOneShot = shot; }
+		public void Play() { }
+		public void Stop() { }
+		public void PlayOneShot(AudioClip shot) { }
 	}
 
 	public class ParticleSystem : Component
 	{
-		public int emitted { get; private set; }
-
-		public void Emit(int count) { emitted += count; }
+		public void Emit(int count) { }
 	}
 
 	public class Material

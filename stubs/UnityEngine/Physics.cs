@@ -9,9 +9,7 @@ namespace UnityEngine
 	public enum ForceMode
 	{
 		Force,
-		Acceleration,
-		Impulse,
-		VelocityChange
+		Impulse
 	}
 
 	public class Rigidbody : Component
@@ -34,12 +32,7 @@ namespace UnityEngine
 		public void AddForceAtPosition(Vector3 force, Vector3 position, ForceMode mode)
 		{
 			if (isKinematic) return;
-			switch (mode) {
-			case ForceMode.Impulse: velocity += force / mass; break;
-			case ForceMode.Force: velocity += force / mass * Time.fixedDeltaTime; break;
-			case ForceMode.Acceleration: velocity += force * Time.fixedDeltaTime; break;
-			default: velocity += force; break;
-			}
+			velocity += mode == ForceMode.Impulse ? force / mass : force / mass * Time.fixedDeltaTime;
 		}
 	}
 
@@ -65,14 +58,12 @@ namespace UnityEngine
 	public struct ContactPoint
 	{
 		public Vector3 point;
-		public Vector3 normal;
 	}
 
 	public class Collision
 	{
 		public GameObject gameObject;
 		public ContactPoint[] contacts;
-		public Vector3 relativeVelocity;
 	}
 
 	public struct RaycastHit
@@ -167,7 +158,7 @@ namespace UnityEngine
 		static void Enter(SphereCollider a, SphereCollider b)
 		{
 			Vector3 d = (b.transform.position - a.transform.position).normalized;
-			var contact = new ContactPoint { point = a.transform.position + d * a.worldRadius, normal = d };
+			var contact = new ContactPoint { point = a.transform.position + d * a.worldRadius };
 			Engine.SendToObject(a.gameObject, "OnCollisionEnter", new Collision { gameObject = b.gameObject, contacts = new[] { contact } });
 			Engine.SendToObject(b.gameObject, "OnCollisionEnter", new Collision { gameObject = a.gameObject, contacts = new[] { contact } });
 		}

@@ -10,12 +10,10 @@ namespace UnityEngine
 		readonly int madeInFrame;
 		readonly string body;
 
-		public string url { get; private set; }
 		public string error { get; private set; }
 
 		public WWW(string url)
 		{
-			this.url = url;
 			madeInFrame = Engine.frameCount;
 			try {
 				body = File.ReadAllText(new Uri(url).LocalPath);
