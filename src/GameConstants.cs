@@ -1,3 +1,6 @@
+using System.Collections.Generic;
+using System.Linq;
+
 /// <summary>
 /// Values shared by the menus and the match: the country flags, in the sprites atlas.
 /// </summary>
@@ -13,5 +16,13 @@ public class GameConstants : Singleton<GameConstants>
 	public string FlagFilename(int index)
 	{
 		return FlagsFilenames[index];
+	}
+
+	/// <summary>
+	/// Every flag but the player's, shuffled: the computer opponents' flags.
+	/// </summary>
+	public List<int> OtherFlagsInRandomOrder(int playerFlag)
+	{
+		return Enumerable.Range(0, FlagsFilenames.Length).Where(f => f != playerFlag).OrderBy(f => UnityEngine.Random.Range(0f, 1f)).ToList();
 	}
 }

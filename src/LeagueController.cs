@@ -51,8 +51,7 @@ public class LeagueController : Singleton<LeagueController>
 		model.startTicks = model.nextMatchTicks = Now;
 		model.members.Add(new LeagueMemberModel { name = "You", flag = flag, isHuman = true });
 
-		int flagCount = GameConstants.Instance.FlagsFilenames.Length;
-		List<int> flags = Enumerable.Range(0, flagCount).Where(f => f != flag).OrderBy(f => UnityEngine.Random.Range(0f, 1f)).ToList();
+		List<int> flags = GameConstants.Instance.OtherFlagsInRandomOrder(flag);
 		List<string> names = computerNames.OrderBy(n => UnityEngine.Random.Range(0f, 1f)).ToList();
 		for (int i = 0; i < computerDifficulties.Length; i++)
 		{

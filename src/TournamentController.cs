@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using System.Linq;
 using ProtoModels;
 
@@ -68,8 +67,7 @@ public class TournamentController : Singleton<TournamentController>
 	{
 		model.type = tournamentType;
 		model.playerFlag = playerFlag;
-		int flagCount = GameConstants.Instance.FlagsFilenames.Length;
-		model.opponentFlags = Enumerable.Range(0, flagCount).Where(f => f != playerFlag).OrderBy(f => UnityEngine.Random.Range(0f, 1f)).Take(Rounds).ToList();
+		model.opponentFlags = GameConstants.Instance.OtherFlagsInRandomOrder(playerFlag).Take(Rounds).ToList();
 		model.round = 0;
 		model.isOver = false;
 		model.medal = (int)Medal.None;
