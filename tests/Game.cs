@@ -36,6 +36,17 @@ public sealed class Game : IDisposable
 		return Directory.CreateTempSubdirectory("bowling-test-").FullName;
 	}
 
+	/// <summary>Writes a saved model as the game does, e.g. player.dat, into the folder.</summary>
+	public static void Save<T>(string folder, string file, T model)
+	{
+		using (FileStream f = File.Create(Path.Combine(folder, file))) ProtoBuf.Serializer.Serialize(f, model);
+	}
+
+	public static T Load<T>(string folder, string file)
+	{
+		using (FileStream f = File.OpenRead(Path.Combine(folder, file))) return ProtoBuf.Serializer.Deserialize<T>(f);
+	}
+
 	/// <summary>For tests that run the game's classes in this process: their own new save folder.</summary>
 	public static string UseNewFolder()
 	{

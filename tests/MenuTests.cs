@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using ProtoBuf;
 using ProtoModels;
 using UnityEngine;
 using Xunit;
@@ -44,11 +43,9 @@ public class MenuTests
 			Assert.False(Game.Shows(game.Do("tap back-arrow.png", "wait 1"), "hand.png"));
 			game.Quit();
 		}
-		string file = Path.Combine(path, "player.dat");
-		PlayerModel model;
-		using (var f = File.OpenRead(file)) model = Serializer.Deserialize<PlayerModel>(f);
+		var model = Game.Load<PlayerModel>(path, "player.dat");
 		model.score = 1000;
-		using (var f = File.Create(file)) Serializer.Serialize(f, model);
+		Game.Save(path, "player.dat", model);
 		using (var game = new Game(path)) {
 			var menu = game.Do("network off", "wait 1");
 			Has(menu, "Score: 1000", "Level 3 Club Player");

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using ProtoModels;
 using Xunit;
@@ -11,9 +10,8 @@ static class Saves
 	public static string Folder(PlayerModel player, TournamentModel tournament = null)
 	{
 		string dir = Game.NewFolder();
-		using (var f = File.Create(Path.Combine(dir, "player.dat"))) ProtoBuf.Serializer.Serialize(f, player);
-		if (tournament != null)
-			using (var f = File.Create(Path.Combine(dir, "tournament.dat"))) ProtoBuf.Serializer.Serialize(f, tournament);
+		Game.Save(dir, "player.dat", player);
+		if (tournament != null) Game.Save(dir, "tournament.dat", tournament);
 		return dir;
 	}
 

@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
-using ProtoBuf;
 using ProtoModels;
 using UnityEngine;
 using Xunit;
@@ -21,7 +19,7 @@ public class ServiceTests
 
 	static int Coins(string dir)
 	{
-		using (var f = File.OpenRead(Path.Combine(dir, "player.dat"))) return Serializer.Deserialize<PlayerModel>(f).coins;
+		return Game.Load<PlayerModel>(dir, "player.dat").coins;
 	}
 
 	[Fact]
