@@ -65,7 +65,7 @@ public class AdPanel : Singleton<AdPanel>
 
         BehaviourSingleton<AdBundle>.Instance.ReportShownAds(filteredList);
         int columnCount = Mathf.Min(maxColumns, filteredList.Count);
-        int rowCount = filteredList.Count / columnCount;
+        int rowCount = (filteredList.Count + columnCount - 1) / columnCount;
         // Width 1000 with 4 columns leaves 1000/4*5*0.1 = 125 for gaps, so maxX = 875/4 = 218.75.
         float maxX = (displayArea.width - displayArea.width / columnCount * (columnCount + 1) * paddingFactor) / columnCount;
         float maxY = (displayArea.height - displayArea.height / rowCount * (rowCount + 1) * paddingFactor) / rowCount;

@@ -18,7 +18,6 @@ public class MainMenuLayer : LayerBase {
 	public UISprite tutorialHand = null;
 	
 	public void showLeagueExclamationBadge(bool show) {
-		// CreateExclamationBadgeOn calls this before exclamationBadge is assigned.
 		if (exclamationBadge == null) return;
 		
 		var alphaColor = exclamationBadge.color;
@@ -144,7 +143,6 @@ public class MainMenuLayer : LayerBase {
 		
 		exclamationBadge = CreateExclamationBadgeOn(league);
 		
-		// The second call also hides the league badge, through showLeagueExclamationBadge.
 		tournamentExclamationBadge = CreateExclamationBadgeOn(tournament);
 		
 		//score and level
@@ -181,7 +179,7 @@ public class MainMenuLayer : LayerBase {
 			
 		var playerScoreProgressPosition = -arcade.localPosition.y + arcade.height * 0.5f + 60 * UI.scaleFactor;
 		
-		back.pixelsFromTopLeft((int)(Screen.height - back.height * 2.5f / UI.scaleFactor), (int)(Screen.width * 0.1f / UI.scaleFactor), UIyAnchor.Top, UIxAnchor.Left);
+		back.pixelsFromTopLeft((int)((Screen.height - back.height * 2.5f) / UI.scaleFactor), (int)(Screen.width * 0.1f / UI.scaleFactor), UIyAnchor.Top, UIxAnchor.Left);
 		
 		var progress = UIProgressBar.create(sprites2, "progress-fill.png", (int)back.localPosition.x + 1, -(int)back.localPosition.y + 1, false, 0);
 		progress.resizeTextureOnChange = true;
@@ -215,7 +213,7 @@ public class MainMenuLayer : LayerBase {
 				
 		var rankName = futura.addTextInstance(rankLabel, 0, 0);
 		
-		rankName.pixelsFromTopLeft((int)(Screen.height - back.height * 3.5f / UI.scaleFactor), (int)(Screen.width * 0.1f / UI.scaleFactor));
+		rankName.pixelsFromTopLeft((int)((Screen.height - back.height * 3.5f) / UI.scaleFactor), (int)(Screen.width * 0.1f / UI.scaleFactor));
 		
 		// Both badges must already exist when they are added here.
 		addChild(new UISprite[] {arcade, league, multiPlayer, exclamationBadge, tournamentExclamationBadge, tutorialHand, back, progress, like, tournament});
@@ -233,7 +231,9 @@ public class MainMenuLayer : LayerBase {
 		res.pixelsFromTopLeft((int)((-button.position.y - (button.height * 0.5f + res.height * 0.25f)) / UI.scaleFactor),
 		(int)((button.position.x + (button.width * 0.5f - res.width * 0.75f)) / UI.scaleFactor), UIyAnchor.Top, UIxAnchor.Left);
 		
-		showLeagueExclamationBadge(false);
+		var alphaColor = res.color;
+		alphaColor.a = 0;
+		res.color = alphaColor;
 		
 		return res;
 	}

@@ -252,7 +252,9 @@ public class MatchUI : MonoBehaviour
 		else
 		{
 			successDialog.SetMainText(mainText, true);
-			successDialog.ok.onTouchUpInside += delegate (UIButton obj) { successDialog.hidden = true; onComplete(); };
+			System.Action<UIButton> onOk = null;
+			onOk = delegate (UIButton obj) { successDialog.ok.onTouchUpInside -= onOk; successDialog.hidden = true; onComplete(); };
+			successDialog.ok.onTouchUpInside += onOk;
 			successDialog.hidden = false;
 		}
 	}

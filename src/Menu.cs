@@ -85,6 +85,9 @@ public class Menu : MonoBehaviour {
 
 	void GoBack()
 	{
+		if(inAnimation)
+			return;
+
 		LayerBase backTo = mainMenuLayer;
 		if(history.Count > 0){
 			backTo = history.Pop();

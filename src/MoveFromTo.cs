@@ -32,9 +32,8 @@ public class MoveFromTo
 		// takes 0.5 s.
 		time += Time.deltaTime * timeMult;
 		
-		// Slerp treats the points as vectors from the world origin, so the path arcs unless both
-		// points lie on a line through it. Slerp clamps t, so the last frame lands exactly on end.
-		transform.position = Vector3.Slerp (start, end, time);
+		// Lerp clamps t, so the last frame lands exactly on end.
+		transform.position = Vector3.Lerp (start, end, time);
 
 		if (time >= 1.0f) {
 			shouldMove = false;
@@ -60,6 +59,7 @@ public class MoveFromTo
 		// dividing by a near-zero distance.
 		if (distance < minDistance)
 		{
+			shouldMove = false;
 			transform.position = end;
 			
 			if (onMoveDone != null)

@@ -244,6 +244,7 @@ public class PlayerBase : MonoBehaviour
 
 		if (hits.Length == 0)
 		{
+			ballPreviousPosition = myTransform.position;
 			return;
 		}
 

@@ -86,6 +86,7 @@ public class SuccessDialog : LayerBase {
     public void SetCoins(int coinCount)
     {
         float yOffset = 0;
+        futura19.wrapMode = UITextLineWrapMode.None;
         string coinString = "Coins: +" + coinCount.ToString();
         coins.text = coinString;
         // Placed below the score's current position. The gap here is 0, against 10 in Init.

@@ -164,8 +164,27 @@ public class MatchTests
 }
 
 [Collection("InProcess")]
-public class PinCountTests
+public class MatchRuleTests
 {
+	[Fact]
+	public void ComputerMovesGoStraightFromStartToEnd()
+	{
+		var ball = new GameObject("Ball");
+		var move = new MoveFromTo();
+		bool done = false;
+		move.onMoveDone += () => done = true;
+		move.Move(ball.transform, new Vector3(2, 0, 0), new Vector3(0, 0, 2), 2);
+		for (int i = 0; i < 200 && !done; i++) {
+			Engine.Frame();
+			move.Update();
+			Vector3 at = ball.transform.position;
+			Assert.True(Mathf.Abs(at.x + at.z - 2) < 1e-4f, at.ToString());
+		}
+		Assert.True(done);
+		Assert.Equal(new Vector3(0, 0, 2), ball.transform.position);
+		GameObject.Destroy(ball);
+	}
+
 	[Fact]
 	public void FallenPinsAreCountedOnceUntilThePinsAreReactivated()
 	{

@@ -137,13 +137,13 @@ public class ServiceRuleTests
 	}
 
 	// The icons AdPanel puts up for that many columns and rows, in the order it makes them.
-	static List<string> Icons(int columns, int rows)
+	static List<UIButton> Icons(int columns, int rows)
 	{
 		var go = new GameObject("ads");
 		var toolkit = go.AddComponent<UIToolkit>();
 		toolkit.texturePackerConfigName = "ads";
 		Singleton<AdPanel>.Instance.CreateAdPanel(toolkit, null, new Rect(0, 0, 900, 100), columns, rows, 0);
-		var icons = UIToolkit.VisibleElements().OfType<UIButton>().Where(b => b.manager == toolkit).Select(b => b.name.Replace("-icon.png", "")).ToList();
+		var icons = UIToolkit.VisibleElements().OfType<UIButton>().Where(b => b.manager == toolkit).ToList();
 		UnityEngine.Object.Destroy(go);
 		return icons;
 	}
@@ -157,9 +157,12 @@ public class ServiceRuleTests
 		Frames(1);
 		bundle.GetBundle().model.adConfig.Add(new AdConfigModel { campaign = "x", iconImage = "missing-icon.png", groupIndex = 3, weight = 1, appLink = "x" });
 		var order = new[] { "pool", "darts", "golf", "tennis", "chess" };
-		Assert.Equal(order, Icons(3, 3));
+		var all = Icons(3, 3);
+		Assert.Equal(order, all.Select(b => b.name.Replace("-icon.png", "")));
+		// Five icons in three columns take two rows, both inside the 100 pixels high area.
+		Assert.True(all.Max(b => b.screenRect.yMax) <= 100);
 		for (int i = 0; i < 50; i++) {
-			var icons = Icons(3, 1);
+			var icons = Icons(3, 1).Select(b => b.name.Replace("-icon.png", "")).ToList();
 			Assert.InRange(icons.Count, 2, 3);
 			Assert.Equal(order.Where(icons.Contains), icons);
 		}

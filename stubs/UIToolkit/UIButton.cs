@@ -2,11 +2,9 @@
 // down and up inside it while it is visible. The zoom button has its origin at its centre.
 using UnityEngine;
 
-public delegate void UIButtonTouchUpInside(UIButton sender);
-
 public class UIButton : UISprite
 {
-	public event UIButtonTouchUpInside onTouchUpInside;
+	public event System.Action<UIButton> onTouchUpInside;
 
 	public UIButton(UIToolkit manager, string file, string highlightedFile, float x, float y, int depth)
 		: base(manager, file, x, y, depth)

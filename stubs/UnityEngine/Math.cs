@@ -1,6 +1,5 @@
 // Stand-in for the game engine's math types: vectors, colours, rectangles, planes and rays, with
-// the engine's conventions (Rect's height setter keeps yMin; Slerp turns and scales between two
-// vectors from the origin).
+// the engine's conventions (Rect's height setter keeps yMin).
 using System;
 
 namespace UnityEngine
@@ -45,25 +44,6 @@ namespace UnityEngine
 		{
 			t = Mathf.Clamp01(t);
 			return a + (b - a) * t;
-		}
-
-		/// <summary>Turns from a to b through the angle between them and lerps the length; t is clamped.</summary>
-		public static Vector3 Slerp(Vector3 a, Vector3 b, float t)
-		{
-			t = Mathf.Clamp01(t);
-			float la = a.magnitude, lb = b.magnitude;
-			if (la < 1e-6f || lb < 1e-6f) return Lerp(a, b, t);
-			Vector3 na = a / la, nb = b / lb;
-			float dot = Mathf.Clamp(Dot(na, nb), -1f, 1f);
-			float angle = (float)Math.Acos(dot);
-			Vector3 dir;
-			if (angle < 1e-4f) {
-				dir = Lerp(na, nb, t).normalized;
-			} else {
-				float s = (float)Math.Sin(angle);
-				dir = na * ((float)Math.Sin((1 - t) * angle) / s) + nb * ((float)Math.Sin(t * angle) / s);
-			}
-			return dir * (la + (lb - la) * t);
 		}
 
 		public static Vector3 operator +(Vector3 a, Vector3 b) { return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z); }
