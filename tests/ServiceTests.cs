@@ -157,12 +157,13 @@ public class ServiceRuleTests
 		Frames(1);
 		bundle.GetBundle().model.adConfig.Add(new AdConfigModel { campaign = "x", iconImage = "missing-icon.png", groupIndex = 3, weight = 1, appLink = "x" });
 		var order = new[] { "pool", "darts", "golf", "tennis", "chess" };
+		Func<UIButton, string> name = b => b.name.Replace("-icon.png", "");
 		var all = Icons(3, 3);
-		Assert.Equal(order, all.Select(b => b.name.Replace("-icon.png", "")));
+		Assert.Equal(order, all.Select(name));
 		// Five icons in three columns take two rows, both inside the 100 pixels high area.
 		Assert.True(all.Max(b => b.screenRect.yMax) <= 100);
 		for (int i = 0; i < 50; i++) {
-			var icons = Icons(3, 1).Select(b => b.name.Replace("-icon.png", "")).ToList();
+			var icons = Icons(3, 1).Select(name).ToList();
 			Assert.InRange(icons.Count, 2, 3);
 			Assert.Equal(order.Where(icons.Contains), icons);
 		}
